@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// No behaviour; it exists only as an attachable component.
+/// </summary>
+public class StationPointsDisplay : MonoBehaviour
+{
+}
