@@ -41,7 +41,7 @@ public class Points : MonoBehaviour
 
     public void HideStationPoints()
     {
-        // The spawning flag lets only the first call spawn the next station.
+        // The spawning flag lets only the first call after a stop's points spawn the next station.
         if (FindObjectOfType<TrainstationSpawner>() && !spawning)
         {
             spawning = true;
@@ -98,6 +98,7 @@ public class Points : MonoBehaviour
         happynessPoints.text = satisfactionbonus.ToString();
 
         animator.SetBool("StationPoints", true);
+        spawning = false;
 
         SetHighscore();
     }

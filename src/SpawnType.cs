@@ -1,0 +1,7 @@
+public enum SpawnType
+{
+    Rail,
+    Mountain,
+    Hills,
+    Sky
+}
