@@ -280,12 +280,11 @@ namespace UnityEngine
     public struct GradientColorKey
     {
         public Color color;
-        public float time;
     }
 
     public struct GradientAlphaKey
     {
-        public float alpha, time;
+        public float alpha;
     }
 
     public class Gradient
