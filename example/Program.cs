@@ -90,13 +90,14 @@ public static class GameScene
         engine.fireUpAmount = 10;
         engine.maxSpeed = 30;
         engine.maxAcc = 5;
-        engine.temperatureDependedSpeed = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 30));
+        // The engine moves once the fire is above 5% of its maximum.
+        engine.temperatureDependedSpeed = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.05f, 0), new Keyframe(1, 30));
         engine.maxCoal = 100;
         engine.curCoal = 100;
         engine.coalConsumption = 5;
         engine.maxBreakTemp = 100;
         engine.breakTempInc = 20;
-        engine.breakEffect = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0.2f));
+        engine.breakEffect = new AnimationCurve(new Keyframe(0, 0.3f), new Keyframe(1, 0.1f));
         engine.breakParticleSystem = New<ParticleSystem>("Brake particles");
         engine.ExplosionParticleSystem = Inactive(new GameObject("Explosion"));
         engine.ExplosionParticleSystem.transform.position = new Vector3(0, 1, 0);
