@@ -51,13 +51,13 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Component =>
-            Host.objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+            Host.ActiveComponents().OfType<T>().FirstOrDefault();
     }
 
     public class GameObject : Object
     {
         public string tag = "Untagged";
-        public bool activeSelf = true;
+        public bool activeSelf { get; internal set; } = true;
         public readonly Transform transform = new Transform();
         internal readonly List<Component> components = new List<Component>();
 
@@ -374,8 +374,9 @@ namespace UnityEngine
             Time.time = 0;
         }
 
-        static List<MonoBehaviour> Active() =>
-            objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+        internal static IEnumerable<Component> ActiveComponents() => objects.Where(o => o.activeSelf).SelectMany(o => o.components);
+
+        static List<MonoBehaviour> Active() => ActiveComponents().OfType<MonoBehaviour>().ToList();
 
         static void Call(MonoBehaviour b, string method, params object[] args)
         {
@@ -422,8 +423,8 @@ namespace UnityEngine
         // to both objects' behaviours.
         static void Physics()
         {
-            var colliders = objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<Collider2D>().ToList();
-            foreach (var body in objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<Rigidbody2D>().ToList())
+            var colliders = ActiveComponents().OfType<Collider2D>().ToList();
+            foreach (var body in ActiveComponents().OfType<Rigidbody2D>().ToList())
             {
                 body.transform.position += new Vector3(body.velocity.x * Time.deltaTime, body.velocity.y * Time.deltaTime, 0);
                 foreach (var mine in body.gameObject.components.OfType<Collider2D>())
