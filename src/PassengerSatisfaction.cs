@@ -97,7 +97,7 @@ public class PassengerSatisfaction : MonoBehaviour
             Satisfaction = 0;
             return satisfactionBonusPoints[2];
         }
-        else if (Satisfaction >= SatisfactionLevels[3])
+        else if (Satisfaction > SatisfactionLevels[2])
         {
             Satisfaction = 0;
             return satisfactionBonusPoints[3];
@@ -145,7 +145,7 @@ public class PassengerSatisfaction : MonoBehaviour
                 src.clip = null;
 
         }
-        else if (Satisfaction >= SatisfactionLevels[3])
+        else if (Satisfaction > SatisfactionLevels[2])
         {
             image.sprite = satisfactions[3];
             if (src.clip != joyful)

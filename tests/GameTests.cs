@@ -162,6 +162,10 @@ public class GameTests
         Assert.Same(passengers.satisfactions[2], passengers.image.sprite);
         Assert.Null(passengers.src.clip);
 
+        passengers.Satisfaction = 15;
+        GameScene.Step();
+        Assert.Same(passengers.satisfactions[3], passengers.image.sprite);
+
         passengers.Satisfaction = 25;
         GameScene.Step();
         Assert.Same(passengers.satisfactions[3], passengers.image.sprite);
@@ -187,7 +191,7 @@ public class GameTests
     [InlineData(-20, 0)]
     [InlineData(-5, 10)]
     [InlineData(5, 25)]
-    [InlineData(15, 0)]
+    [InlineData(15, 50)]
     [InlineData(25, 50)]
     public void TheBonusIsTheTiersAndResetsSatisfaction(float satisfaction, float bonus)
     {
