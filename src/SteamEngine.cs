@@ -213,7 +213,6 @@ public class SteamEngine : MonoBehaviour
     /// <summary>
     /// Estimates the remaining distance by stepping down the temperature one second of cooling at a
     /// time and summing the speed at each step. For example, temp 50 with cooling 10 takes 5 steps.
-    /// The integer cast means cooling below 1 divides by zero.
     /// </summary>
     private void CalculateRange()
     {
@@ -221,7 +220,7 @@ public class SteamEngine : MonoBehaviour
         range = 0;
         float tempSpeed = speed;
         float amount = curTemp;
-        int loops = Mathf.CeilToInt(curTemp / (int)coolDownPerSecond);
+        int loops = Mathf.CeilToInt(curTemp / coolDownPerSecond);
         for (int i = 0; i < loops; i++)
         {
             tempSpeed = temperatureDependedSpeed.Evaluate(amount / maxTemp);
