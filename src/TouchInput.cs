@@ -77,9 +77,10 @@ public class TouchInput : MonoBehaviour
                     breakParticleSystem.Stop();
                     break;
 
-                // Cancel only stops the particles; the brake sound keeps its loop flag until the
-                // next Ended.
+                // Cancel stops braking like Ended but never fires.
                 case TouchPhase.Canceled:
+                    breakingSrc.loop = false;
+                    breakingSrc.Stop();
                     breakParticleSystem.Stop();
                     break;
             }
