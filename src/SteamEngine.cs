@@ -12,7 +12,7 @@ public class SteamEngine : MonoBehaviour
     [Tooltip("m/s")]
     public float speed;
     public float maxSpeed;
-    float tempSpeed;
+    float lastSpeed;
     public float curAcc;
     public int maxAcc;
 
@@ -80,15 +80,15 @@ public class SteamEngine : MonoBehaviour
     /// </summary>
     void CalculateAcceleration()
     {
-        if (speed - tempSpeed > 0)
+        if (speed - lastSpeed > 0)
         {
-            curAcc = Mathf.Min(speed - tempSpeed, maxAcc);
+            curAcc = Mathf.Min(speed - lastSpeed, maxAcc);
         }
         else
         {
-            curAcc = Mathf.Max(speed - tempSpeed, -maxAcc);
+            curAcc = Mathf.Max(speed - lastSpeed, -maxAcc);
         }
-        tempSpeed = speed;
+        lastSpeed = speed;
     }
 
     void CoolDown()
