@@ -145,7 +145,7 @@ public class SteamEngine : MonoBehaviour
     {
         // The coal sprite sits at y = -1 when empty and y = 0 when full; e.g. half full gives
         // -0.5.
-        Coal.transform.position = new Vector3(Coal.transform.position.x, -1 + (curCoal / (float)(maxCoal)), Coal.transform.position.z);
+        Coal.transform.position = new Vector3(Coal.transform.position.x, -1 + (curCoal / (float)maxCoal), Coal.transform.position.z);
     }
 
 
@@ -218,13 +218,11 @@ public class SteamEngine : MonoBehaviour
     {
         passedRange += speed * Time.deltaTime;
         range = 0;
-        float tempSpeed = speed;
         float amount = curTemp;
         int loops = Mathf.CeilToInt(curTemp / coolDownPerSecond);
         for (int i = 0; i < loops; i++)
         {
-            tempSpeed = temperatureDependedSpeed.Evaluate(amount / maxTemp);
-            range += tempSpeed;
+            range += temperatureDependedSpeed.Evaluate(amount / maxTemp);
             amount -= coolDownPerSecond;
         }
     }
