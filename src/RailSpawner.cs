@@ -30,16 +30,16 @@ public class RailSpawner : MonoBehaviour
                 break;
             case SpawnType.Hills:
                 // The upper bound is exclusive, giving 0–4, one value per hills pool.
-                int randext = Random.Range(0, 5);
-                if (randext == 0)
+                int hillsIndex = Random.Range(0, 5);
+                if (hillsIndex == 0)
                     go = PoolManager.Instance.HillsPooler1.GetPooledObject();
-                else if (randext == 1)
+                else if (hillsIndex == 1)
                     go = PoolManager.Instance.HillsPooler2.GetPooledObject();
-                else if (randext == 2)
+                else if (hillsIndex == 2)
                     go = PoolManager.Instance.HillsPooler3.GetPooledObject();
-                else if (randext == 3)
+                else if (hillsIndex == 3)
                     go = PoolManager.Instance.HillsPooler4.GetPooledObject();
-                else if (randext == 4)
+                else if (hillsIndex == 4)
                     go = PoolManager.Instance.HillsPooler5.GetPooledObject();
                 break;
             case SpawnType.Sky:
