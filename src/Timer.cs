@@ -28,7 +28,7 @@ public class Timer : MonoBehaviour
         // Minutes are not clamped, so an overdue timer can show a negative minute part, while the
         // seconds are floored at 0.
         int time = Mathf.CeilToInt(timeToArrival - Time.time);
-        string minuten = time / 60 < 10 ? "0" + (time / 60) : ((time / 60)).ToString();
+        string minuten = time / 60 < 10 ? "0" + (time / 60) : (time / 60).ToString();
         string sekunden = (time % 60) < 10 ? "0" + Math.Max(0, time % 60) : Math.Max(0, time % 60).ToString();
         timerText.text = minuten + ":" + sekunden;
 
