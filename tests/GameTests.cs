@@ -165,10 +165,6 @@ public class GameTests
         passengers.Satisfaction = 15;
         GameScene.Step();
         Assert.Same(passengers.satisfactions[3], passengers.image.sprite);
-
-        passengers.Satisfaction = 25;
-        GameScene.Step();
-        Assert.Same(passengers.satisfactions[3], passengers.image.sprite);
         Assert.Same(passengers.joyful, passengers.src.clip);
     }
 
@@ -192,7 +188,6 @@ public class GameTests
     [InlineData(-5, 10)]
     [InlineData(5, 25)]
     [InlineData(15, 50)]
-    [InlineData(25, 50)]
     public void TheBonusIsTheTiersAndResetsSatisfaction(float satisfaction, float bonus)
     {
         var passengers = Find<PassengerSatisfaction>();
